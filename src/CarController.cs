@@ -58,8 +58,7 @@ public class CarController : MonoBehaviour
 		}
         float rbVelocity_Fwd = Vector3.Dot(_carControl.rigidbody.velocity,_carControl.transform.forward);
 		float rbVelocity_Right = Vector3.Dot(_carControl.rigidbody.velocity,_carControl.transform.right);
-		Vector3 rbAngularVelocity = _carControl.rigidbody.angularVelocity;
-		float rbAngularVelocity_Magnitude = rbAngularVelocity.magnitude;
+		float rbAngularVelocity_Magnitude = _carControl.rigidbody.angularVelocity.magnitude;
 		float rbVelocitySquared = rbVelocity_Fwd * rbVelocity_Fwd;
 		float rbVelocityRightSquared = rbVelocity_Right * rbVelocity_Right;
 		float motorInput = 0;
